@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Input;
+using DailySentenceLib;
 
 namespace DailySentence
 {

@@ -7,7 +7,7 @@ using System.Windows.Media;
 using BaiduTranslateAPI;
 using GoogleTranslator;
 using MicrosoftTranslatorAPI;
-using Share;
+using static DailySentenceLib.Share;
 using YoudaoFanyiApi;
 
 namespace DailySentence

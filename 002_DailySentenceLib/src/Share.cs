@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.IO;
 using System.Net;
 using System.Text.RegularExpressions;
+using Microsoft.Win32;
 
 namespace DailySentenceLib
 {
@@ -44,6 +47,106 @@ namespace DailySentenceLib
             // an empty string.
             Regex rg = new Regex("(?<=(" + s + "))[.\\s\\S]*?(?=(" + e + "))", RegexOptions.Multiline | RegexOptions.Singleline);
             return rg.Match(str).Value;
+        }
+
+        private const string RunKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
+
+        /// <summary>
+        /// True when the current user's Run key holds a value of that name.
+        /// </summary>
+        public static bool IsAutoStartup(string name)
+        {
+            using (RegistryKey run = Registry.CurrentUser.OpenSubKey(RunKey))
+            {
+                return run != null && run.GetValue(name) != null;
+            }
+        }
+
+        /// <summary>
+        /// Starts the program at logon (the Run key's value set to path), or no longer does.
+        /// </summary>
+        public static void RunWhenStart(bool started, string name, string path)
+        {
+            using (RegistryKey run = Registry.CurrentUser.CreateSubKey(RunKey))
+            {
+                if (started)
+                {
+                    run.SetValue(name, path);
+                }
+                else
+                {
+                    run.DeleteValue(name, false);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The settings file, DailySentence.ini in the program's folder: [section] lines and
+        /// key=value lines. A missing file, section or key reads as the default given.
+        /// </summary>
+        public static class WIniFiles
+        {
+            private static readonly string FilePath =
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DailySentence.ini");
+
+            public static string ReadString(string section, string key, string defaultValue)
+            {
+                if (!File.Exists(FilePath)) return defaultValue;
+                string current = null;
+                foreach (string line in File.ReadAllLines(FilePath).Select(l => l.Trim()))
+                {
+                    if (line.StartsWith("[") && line.EndsWith("]"))
+                    {
+                        current = line.Substring(1, line.Length - 2);
+                    }
+                    else if (current == section && line.StartsWith(key + "="))
+                    {
+                        return line.Substring(key.Length + 1);
+                    }
+                }
+                return defaultValue;
+            }
+
+            public static bool ReadBool(string section, string key, bool defaultValue)
+            {
+                bool value;
+                return bool.TryParse(ReadString(section, key, ""), out value) ? value : defaultValue;
+            }
+
+            /// <summary>
+            /// Replaces the key's line, or adds it at the end of its section, adding the section
+            /// and the file where they are missing.
+            /// </summary>
+            public static void WriteString(string section, string key, string value)
+            {
+                List<string> lines = File.Exists(FilePath) ? File.ReadAllLines(FilePath).ToList() : new List<string>();
+                int start = lines.FindIndex(l => l.Trim() == "[" + section + "]");
+                if (start < 0)
+                {
+                    lines.Add("[" + section + "]");
+                    lines.Add(key + "=" + value);
+                }
+                else
+                {
+                    int end = lines.FindIndex(start + 1, l => l.Trim().StartsWith("["));
+                    if (end < 0) end = lines.Count;
+                    int at = lines.FindIndex(start + 1, end - start - 1, l => l.Trim().StartsWith(key + "="));
+                    if (at < 0)
+                    {
+                        lines.Insert(end, key + "=" + value);
+                    }
+                    else
+                    {
+                        lines[at] = key + "=" + value;
+                    }
+                }
+                File.WriteAllLines(FilePath, lines);
+            }
+
+            public static void WriteBool(string section, string key, bool value)
+            {
+                WriteString(section, key, value.ToString());
+            }
         }
     }
 }

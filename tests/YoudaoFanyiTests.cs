@@ -33,5 +33,15 @@ namespace DailySentence.Tests
             Assert.Equal("", youdao.基本释义);
             Assert.Equal("", youdao.网络释义);
         }
+
+        [Fact]
+        public void AmpersandPlusAndHashReachTheServiceInTheQuery()
+        {
+            var youdao = new YoudaoFanyi();
+
+            youdao.Fanyi("hello & world + book #1");
+
+            Assert.Equal("你好 & 世界 + 书 #1", youdao.翻译);
+        }
     }
 }

@@ -14,12 +14,6 @@ namespace DailySentence
 {
     public partial class ToTranslateWindow
     {
-        /// <summary>
-        /// Reused for every Youdao request; the continuation reads its fields after Fanyi returns,
-        /// so a second click before the first finishes can show the newer result.
-        /// </summary>
-        private YoudaoFanyi youdao = new YoudaoFanyi();
-
         private MicrosoftTranslator microsoftTranslator = new MicrosoftTranslator();
 
         private GoogleTranslatorLib googleTranslatorLib = new GoogleTranslatorLib();
@@ -50,6 +44,9 @@ namespace DailySentence
         private void YouDaoT()
         {
             RichTxtTranslate.Document.Blocks.Clear();
+            // Each request has its own Youdao client, so a second click before the first finishes
+            // cannot mix the two results' fields.
+            YoudaoFanyi youdao = new YoudaoFanyi();
             string toTranslate = TranslateWords;
             // Only the first 200 characters are sent, and that cut text is also the heading shown.
             // For example, 250 typed characters send characters 0 to 199.
@@ -75,8 +72,13 @@ namespace DailySentence
                 RichTxtTranslate.Dispatcher.Invoke(new Action(() =>
                 {
                     // Clears the "please wait" text added below, which may already be showing when
-                    // the result arrives.
+                    // the result arrives; a failed request shows its error in its place.
                     RichTxtTranslate.Document.Blocks.Clear();
+                    if (Str.IsFaulted)
+                    {
+                        RichTxtTranslate.AppendText(Str.Exception.GetBaseException().Message);
+                        return;
+                    }
                     FlowDocument flow = new FlowDocument();
                     flow.Blocks.Add(
                         new Paragraph(new Run()
@@ -196,9 +198,8 @@ namespace DailySentence
             task.Start();
             task.ContinueWith((str) =>
             {
-                // Result rethrows here if the request failed, so a failed lookup leaves the
-                // "please wait" text in place.
-                string result = str.Result;
+                // A failed request shows its error in place of the "please wait" text.
+                string result = str.IsFaulted ? str.Exception.GetBaseException().Message : str.Result;
                 RichTxtTranslate.Dispatcher.Invoke(new Action(() =>
                 {
                     RichTxtTranslate.Document.Blocks.Clear();
@@ -219,7 +220,7 @@ namespace DailySentence
             task.Start();
             task.ContinueWith((str) =>
             {
-                string result = str.Result;
+                string result = str.IsFaulted ? str.Exception.GetBaseException().Message : str.Result;
                 RichTxtTranslate.Dispatcher.Invoke(new Action(() =>
                 {
                     RichTxtTranslate.Document.Blocks.Clear();

@@ -50,6 +50,12 @@ namespace DailySentence
                 RichTxtTranslate.Dispatcher.Invoke(new Action(() =>
                 {
                     RichTxtTranslate.Document.Blocks.Clear();
+                    // A failed lookup shows its error in place of the wait notice.
+                    if (Str.IsFaulted)
+                    {
+                        RichTxtTranslate.AppendText(Str.Exception.GetBaseException().Message);
+                        return;
+                    }
                     FlowDocument flow = new FlowDocument();
                     flow.Blocks.Add(
                         new Paragraph(new Run()

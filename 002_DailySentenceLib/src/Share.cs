@@ -21,15 +21,17 @@ namespace DailySentenceLib
             {
                 System.Net.WebRequest request = System.Net.WebRequest.Create(PageUrl);
                 request.Timeout = 10000;
-                System.Net.WebResponse response = request.GetResponse();
-                System.IO.Stream resStream = response.GetResponseStream();
-                // The body is always decoded as UTF-8, whatever charset the server declares.
-                Encoding encoding = Encoding.GetEncoding("utf-8");
-                System.IO.StreamReader sr = new System.IO.StreamReader(resStream, encoding);
-                string html = sr.ReadToEnd();
-                resStream.Close();
-                sr.Close();
-                return html;
+                using (System.Net.WebResponse response = request.GetResponse())
+                {
+                    System.IO.Stream resStream = response.GetResponseStream();
+                    // The body is always decoded as UTF-8, whatever charset the server declares.
+                    Encoding encoding = Encoding.GetEncoding("utf-8");
+                    System.IO.StreamReader sr = new System.IO.StreamReader(resStream, encoding);
+                    string html = sr.ReadToEnd();
+                    resStream.Close();
+                    sr.Close();
+                    return html;
+                }
             }
             catch (System.Exception e)
             {

@@ -15,7 +15,7 @@ namespace YoudaoFanyiApi
 
         public Dictionary<string, string> Fanyi(string word)
         {
-            string url = string.Format("{0}{1}", ApiUrl, word);
+            string url = string.Format("{0}{1}", ApiUrl, System.Uri.EscapeDataString(word));
             XmlDocument xml = new XmlDocument();
             // With no resolver, external DTDs and entities referenced by the response are not
             // fetched.
@@ -97,8 +97,8 @@ namespace YoudaoFanyiApi
         public string 网络释义 { get; set; }
 
         /// <summary>
-        /// On any request or read failure, the message is written to the console and an empty
-        /// string is returned instead of throwing.
+        /// On any request or read failure, the message is written to the console and the
+        /// exception is thrown on to the caller.
         /// </summary>
         static string GetSource(string PageUrl)
         {
@@ -107,20 +107,21 @@ namespace YoudaoFanyiApi
                 WebRequest wrq = WebRequest.Create(PageUrl);
                 // The timeout is in milliseconds, so 10000 means 10 seconds.
                 wrq.Timeout = 10000;
-                WebResponse wrp = wrq.GetResponse();
-
-                Stream wst = wrp.GetResponseStream();
-                Encoding code = Encoding.GetEncoding("utf-8");
-                StreamReader streamReader = new StreamReader(wst, code);
-                string szBuffer = streamReader.ReadToEnd();
-                wst.Close();
-                streamReader.Close();
-                return szBuffer;
+                using (WebResponse wrp = wrq.GetResponse())
+                {
+                    Stream wst = wrp.GetResponseStream();
+                    Encoding code = Encoding.GetEncoding("utf-8");
+                    StreamReader streamReader = new StreamReader(wst, code);
+                    string szBuffer = streamReader.ReadToEnd();
+                    wst.Close();
+                    streamReader.Close();
+                    return szBuffer;
+                }
             }
             catch (System.Exception ex)
             {
                 System.Console.WriteLine(ex.Message);
-                return "";
+                throw;
             }
         }
     }

@@ -17,7 +17,7 @@ namespace DailySentence
         /// Registers the global hotkey again from the saved settings; SetWindow calls it after
         /// every change.
         /// </summary>
-        public delegate void HokeyD();
+        public delegate void HotkeyD();
 
         private const int HotkeyId = 0x3000;
 
@@ -110,7 +110,7 @@ namespace DailySentence
         private void BtnSet_OnClick(object sender, RoutedEventArgs e)
         {
             SetWindow win = new SetWindow();
-            win._HokeyD = RegisterHotkey;
+            win._HotkeyD = RegisterHotkey;
             win.ShowDialog();
         }
     }

@@ -14,7 +14,7 @@ namespace DailySentence
         /// <summary>
         /// Called after every change so the hotkey is registered again from the saved settings.
         /// </summary>
-        public MainWindow.HokeyD _HokeyD;
+        public MainWindow.HotkeyD _HotkeyD;
 
         public SetWindow()
         {
@@ -29,7 +29,7 @@ namespace DailySentence
 
         /// <summary>
         /// Fills both lists from the settings file. Selecting the stored items here fires the
-        /// SelectionChanged handlers, so each opening writes the keys back and calls _HokeyD. It
+        /// SelectionChanged handlers, so each opening writes the keys back and calls _HotkeyD. It
         /// must therefore be set before the window loads.
         /// </summary>
         private void Ini()
@@ -110,7 +110,7 @@ namespace DailySentence
                 // again.
                 string val = CmbControlKey.SelectedItem.ToString();
                 Share.WIniFiles.WriteString("DailySentenceCfg", "ControlKey", val);
-                _HokeyD();
+                _HotkeyD();
             }
             catch (Exception ex)
             {
@@ -124,7 +124,7 @@ namespace DailySentence
             {
                 string val = CmbKey.SelectedItem.ToString();
                 Share.WIniFiles.WriteString("DailySentenceCfg", "Key", val);
-                _HokeyD();
+                _HotkeyD();
             }
             catch (Exception ex)
             {
@@ -142,7 +142,7 @@ namespace DailySentence
             {
                 Share.WIniFiles.WriteBool("DailySentenceCfg", "IsHotkey", false);
             }
-            _HokeyD();
+            _HotkeyD();
         }
     }
 }

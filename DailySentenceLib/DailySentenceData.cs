@@ -96,10 +96,10 @@ namespace DailySentenceLib
         /// <summary>
         /// 从字符串编辑实体
         /// </summary>
-        private void Edit(string eidtStr)
+        private void Edit(string editStr)
         {
             string[] strArray = { "词霸小编：" };
-            string[] str = eidtStr.Split(strArray, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] str = editStr.Split(strArray, System.StringSplitOptions.RemoveEmptyEntries);
             // Anything but exactly one editor marker leaves all fields unchanged.
             if (!(str.Count() == 2)) return;
             

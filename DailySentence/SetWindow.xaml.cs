@@ -53,18 +53,16 @@ namespace DailySentence
             // handler runs for it.
             foreach (var item in CmbControlKey.Items)
             {
-                var val = item;
-                if (val.ToString() == controlKey)
+                if (item.ToString() == controlKey)
                 {
-                    CmbControlKey.SelectedItem = val;
+                    CmbControlKey.SelectedItem = item;
                 }
             }
             foreach (var item in CmbKey.Items)
             {
-                var val = item;
-                if (val.ToString() == key)
+                if (item.ToString() == key)
                 {
-                    CmbKey.SelectedItem = val;
+                    CmbKey.SelectedItem = item;
                 }
             }
         }

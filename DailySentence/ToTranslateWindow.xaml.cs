@@ -61,8 +61,7 @@ namespace DailySentence
                 youdao.Fanyi(toTranslate);
                 // Phonetics are added in brackets only when the service returned some, so plain
                 // phrases get no empty "[]".
-                var str = $"{toTranslate}{(string.IsNullOrEmpty(youdao.音标) ? "" : $"[{youdao.音标}]")}\r\n{youdao.翻译}\r\n{youdao.基本释义}";
-                return str;
+                return $"{toTranslate}{(string.IsNullOrEmpty(youdao.音标) ? "" : $"[{youdao.音标}]")}\r\n{youdao.翻译}\r\n{youdao.基本释义}";
             });
             task.Start();
             // The continuation runs off the UI thread, so every change to the rich text box goes
@@ -192,8 +191,7 @@ namespace DailySentence
             RichTxtTranslate.Document.Blocks.Clear();
             Task<string> task = new Task<string>(() =>
             {
-                string result = BaiduTranslator.TranslateAuto(TranslateWords);
-                return result;
+                return BaiduTranslator.TranslateAuto(TranslateWords);
             });
             task.Start();
             task.ContinueWith((str) =>
@@ -214,8 +212,7 @@ namespace DailySentence
             RichTxtTranslate.Document.Blocks.Clear();
             Task<string> task = new Task<string>(() =>
             {
-                string result = microsoftTranslator.TranslateAuto(TranslateWords);
-                return result;
+                return microsoftTranslator.TranslateAuto(TranslateWords);
             });
             task.Start();
             task.ContinueWith((str) =>
@@ -235,8 +232,7 @@ namespace DailySentence
             RichTxtTranslate.Document.Blocks.Clear();
             Task<string> task = new Task<string>(() =>
             {
-                string result = googleTranslatorLib.TransAuto(TranslateWords);
-                return result;
+                return googleTranslatorLib.TransAuto(TranslateWords);
             });
             task.Start();
             task.ContinueWith((str) =>

@@ -39,8 +39,7 @@ namespace DailySentence
                 // The selected text is sent whole, with no length cut, and an empty selection is
                 // sent as it is.
                 youdao.Fanyi(TranslateWords);
-                var str = $"{TranslateWords}{(string.IsNullOrEmpty(youdao.音标) ? "" : $"[{youdao.音标}]")}\r\n{youdao.翻译}\r\n{youdao.基本释义}";
-                return str;
+                return $"{TranslateWords}{(string.IsNullOrEmpty(youdao.音标) ? "" : $"[{youdao.音标}]")}\r\n{youdao.翻译}\r\n{youdao.基本释义}";
             });
             task.Start();
             // The continuation runs on a worker thread, so it marshals to the dispatcher before

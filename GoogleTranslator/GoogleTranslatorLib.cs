@@ -62,18 +62,15 @@ namespace GoogleTranslator
         public bool WordsIScn(string words) {
             int i;
             String word;
-            string s;
 
             // Scans one UTF-16 unit at a time and stops at the first hit; an empty string returns
             // false and so goes to English-to-Chinese.
             for (i = 0; i < words.Length; i ++){
                 word = words.Substring(i, 1);
-
-                s=  word;
                 // Any character that encodes to two bytes in GB2312 counts as Chinese, including
                 // full-width punctuation; characters GB2312 cannot map fall back to a single byte.
                 Encoding gb2312 = Encoding.GetEncoding("gb2312");
-                byte[] byte2312 = gb2312.GetBytes(s);
+                byte[] byte2312 = gb2312.GetBytes(word);
 
                 if (byte2312.Length == 2) //[zh-CN]
                     return true;

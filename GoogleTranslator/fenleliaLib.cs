@@ -11,12 +11,12 @@ namespace WindowInfoLib
     public class fenleliaLib
     {
         /// <summary>
-        /// GET through HttpWebRequest, so the default proxy applies; the body is read as UTF-8. A
+        /// GET through WebRequest, so the default proxy applies; the body is read as UTF-8. A
         /// failure throws.
         /// </summary>
         public string getUrlRespHtml(string url)
         {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+            WebRequest request = WebRequest.Create(url);
             using (WebResponse response = request.GetResponse())
             using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
             {
